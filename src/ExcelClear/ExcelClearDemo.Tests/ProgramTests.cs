@@ -37,6 +37,30 @@ namespace ExcelClearDemo.Tests
         }
 
         [Fact]
+        public void SkipsAnEmptyWorksheetAndClearsTheNext()
+        {
+            string input = TempFile();
+            string output = TempFile();
+            using (ExcelPackage p = new ExcelPackage())
+            {
+                p.Workbook.Worksheets.Add("Empty");
+                ExcelWorksheet ws = p.Workbook.Worksheets.Add("People");
+                ws.Cells[1, 1].Value = "Name";
+                ws.Cells[2, 1].Value = "Eve";
+                p.SaveAs(new FileInfo(input));
+            }
+            Call("ClearDataFromExcel", input, output);
+
+            Assert.True(File.Exists(output));
+            using (ExcelPackage p = new ExcelPackage(new FileInfo(output)))
+            {
+                ExcelWorksheet ws = p.Workbook.Worksheets["People"];
+                Assert.Equal("Name", ws.Cells[1, 1].Value);
+                Assert.Equal(1, ws.Dimension.End.Row);
+            }
+        }
+
+        [Fact]
         public void MissingFileIsReported()
         {
             ApplicationException e = Assert.Throws<ApplicationException>(() => Call("FindLocalFilepath", "missing.xlsx"));

@@ -39,7 +39,7 @@ namespace ExcelClearDemo
                 {
                     Console.WriteLine("Opening worksheet '{0}'", ws.Name);
                     if (ws.Dimension == null)
-                        return;
+                        continue;
 
                     ExcelRange cells = ws.Cells[2, 1, ws.Dimension.End.Row, ws.Dimension.End.Column];
                     Console.WriteLine("Range that will be cleared '{0}'", cells);
