@@ -44,6 +44,7 @@ namespace ExcelClearDemo.Tests
             using (ExcelPackage p = new ExcelPackage())
             {
                 p.Workbook.Worksheets.Add("Empty");
+                p.Workbook.Worksheets.Add("Body").Cells[2, 1].Value = 1;
                 ExcelWorksheet ws = p.Workbook.Worksheets.Add("People");
                 ws.Cells[1, 1].Value = "Name";
                 ws.Cells[2, 1].Value = "Eve";
@@ -54,6 +55,7 @@ namespace ExcelClearDemo.Tests
             Assert.True(File.Exists(output));
             using (ExcelPackage p = new ExcelPackage(new FileInfo(output)))
             {
+                Assert.Null(p.Workbook.Worksheets["Body"].Dimension);
                 ExcelWorksheet ws = p.Workbook.Worksheets["People"];
                 Assert.Equal("Name", ws.Cells[1, 1].Value);
                 Assert.Equal(1, ws.Dimension.End.Row);

@@ -47,7 +47,7 @@ namespace ExcelClearDemo
                     Console.WriteLine("Clearing...");
                     cells.Clear();
 
-                    ExcelRange clearedCells = ws.Cells[1, 1, ws.Dimension.End.Row, ws.Dimension.End.Column];
+                    ExcelRange clearedCells = ws.Dimension == null ? null : ws.Cells[1, 1, ws.Dimension.End.Row, ws.Dimension.End.Column];
                     Console.WriteLine("Range after clear '{0}'", clearedCells);
                     Console.WriteLine();
                 }
