@@ -20,8 +20,8 @@ namespace ExcelClearDemo
 
         private static string FindLocalFilepath(string name)
         {
-            string assemblyFolder = Assembly.GetAssembly(typeof(Program)).Location;
-            string filepath = Path.Combine(Path.GetDirectoryName(assemblyFolder), name);
+            string assemblyPath = Assembly.GetAssembly(typeof(Program)).Location;
+            string filepath = Path.Combine(Path.GetDirectoryName(assemblyPath), name);
             if (!File.Exists(filepath))
                 throw new ApplicationException("File not found");
 
